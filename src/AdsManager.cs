@@ -174,10 +174,9 @@ public class AdsManager : MonoBehaviour
         {
             EnableAdbuddiz();
         }
-        if (useAdMob)
+        if (useAdMob && !AdMobEnabled)
         {
-            // EnableAdMob may already have run in Awake. Calling it here creates another banner
-            // request.
+            // Awake may already have enabled AdMob; enabling it again would request a second banner.
             EnableAdMob();
         }
 
@@ -189,8 +188,8 @@ public class AdsManager : MonoBehaviour
         {
             if (useAdMob)
             {
-                // A single interstitial request stays outstanding. The flag is cleared only by
-                // ShowInterestial after a successful show.
+                // A single interstitial request stays outstanding. The flag is cleared after a
+                // successful show.
                 if (!interstitialRequested)
                 {
                     RequestInterstitial();
@@ -324,6 +323,7 @@ public class AdsManager : MonoBehaviour
         if (interstitial != null && interstitial.IsLoaded())
         {
             interstitial.Show();
+            interstitialRequested = false;
         }
         else
         {
