@@ -225,7 +225,7 @@ public class AdsManager : MonoBehaviour
     // Show interstitial when new view is loaded
     void OnLevelWasLoaded()
     {
-        if (showInterstitialOnLwasL)
+        if (showInterstitialOnLwasL && adsEnabled)
         {
             // Shows an interstitial only when the Settings or Levels scene loads.
             if (Application.loadedLevelName == "Settings" || Application.loadedLevelName == "Levels")
