@@ -10,8 +10,8 @@ public static class Scenes
     public static void Register()
     {
         Engine.AddScene("Start", Start);
-        Engine.AddScene("Levels", Menu);
-        Engine.AddScene("Settings", Menu);
+        Engine.AddScene("Levels", AddMApplication);
+        Engine.AddScene("Settings", AddMApplication);
         Engine.AddScene("Game", Game);
     }
 
@@ -27,11 +27,12 @@ public static class Scenes
         ads.AdbuddizID = "example-publisher-key";
         ads.BannerAndroidID = "example-banner";
         ads.InterstitialAndroidID = "example-interstitial";
-        Menu();
+        AddMApplication();
     }
 
-    // Levels and Settings: their menus are not part of this code.
-    private static void Menu()
+    // Every scene holds one; Levels and Settings hold only this, since their menus are not part
+    // of this code.
+    private static void AddMApplication()
     {
         new GameObject("MApplication").AddComponent<MApplication>();
     }
@@ -64,7 +65,7 @@ public static class Scenes
 
         Terrain();
         new GameObject("GameMenu").AddComponent<GameMenu>();
-        Menu();
+        AddMApplication();
     }
 
     private static GameObject Child(GameObject parent, string name)

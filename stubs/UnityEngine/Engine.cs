@@ -36,7 +36,7 @@ namespace UnityEngine
         // Whether the script has had Start, before which its fields may be unset.
         public static bool Started(MonoBehaviour script) { return script.started; }
 
-        public static string LevelName(int index) { return index < 0 ? null : scene_names[index]; }
+        internal static string LevelName(int index) { return index < 0 ? null : scene_names[index]; }
 
         public static void Frame()
         {

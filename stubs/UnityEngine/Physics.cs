@@ -8,7 +8,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
     }
 
     public class Collision
@@ -24,8 +23,7 @@ namespace UnityEngine
             direction = direction.normalized;
             if (origin.y < 0 || direction.y >= 0 || origin.y / -direction.y > maxDistance)
                 return false;
-            hitInfo.distance = origin.y / -direction.y;
-            hitInfo.point = origin + direction * hitInfo.distance;
+            hitInfo.point = origin + direction * (origin.y / -direction.y);
             return true;
         }
     }
