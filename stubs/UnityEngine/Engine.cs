@@ -40,7 +40,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            foreach (MonoBehaviour script in Scripts())
+            foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (!script.started && Live(script))
                 {
@@ -82,12 +82,14 @@ namespace UnityEngine
 
         private static void Load()
         {
-            int index = scene_names.IndexOf(loading);
-            if (index < 0)
-                Debug.Log("Level '" + loading + "' couldn't be loaded because it has not been added to the build settings.");
+            string name = loading;
             loading = null;
+            int index = scene_names.IndexOf(name);
             if (index < 0)
+            {
+                Debug.Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
+            }
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null && !go.keep)
                     Kill(go);
@@ -137,19 +139,9 @@ namespace UnityEngine
             obj.dead = true;
         }
 
-        private static List<MonoBehaviour> Scripts()
-        {
-            List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-            foreach (GameObject go in objects)
-                foreach (Component part in go.components)
-                    if (part is MonoBehaviour)
-                        scripts.Add((MonoBehaviour)part);
-            return scripts;
-        }
-
         private static void Broadcast(string message, params object[] args)
         {
-            foreach (MonoBehaviour script in Scripts())
+            foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>())
                 Call(script, message, args);
         }
 
