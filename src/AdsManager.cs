@@ -174,9 +174,10 @@ public class AdsManager : MonoBehaviour
         {
             EnableAdbuddiz();
         }
-        if (useAdMob && !AdMobEnabled)
+        if (showAds && useAdMob && !AdMobEnabled)
         {
             // Awake may already have enabled AdMob; enabling it again would request a second banner.
+            // With showAds off no banner is requested.
             EnableAdMob();
         }
 

@@ -17,12 +17,23 @@ public class AdsTests
     }
 
     [Fact]
-    public void StartShowsOneBannerCachesAnAdAndLoadsAnInterstitial()
+    public void StartShowsOneBannerCachesAnAdAndLoadsAnInterstitialAndNoneWithShowAdsOff()
     {
         string printed = Play.Printed(() => Started());
         Assert.Equal(AdPosition.Bottom, Assert.Single(BannerView.OnScreen).Position);
         Assert.Contains("Unity: DidCacheAd", printed);
         Assert.Contains("HandleInterstitialLoaded event received.", printed);
+
+        Play.Begin("Levels");
+        Engine.AddScene("NoAds", () =>
+        {
+            AdsManager off = new GameObject("AdsManager").AddComponent<AdsManager>();
+            off.BannerAndroidID = "example-banner";
+            off.showAds = false;
+        });
+        Play.Load("NoAds");
+        Play.Frames(2);
+        Assert.Empty(BannerView.OnScreen);
     }
 
     [Fact]
