@@ -28,16 +28,19 @@ public class PlayerControl : MonoBehaviour
     {
         transform.Rotate(Vector3.up, js.GetHorizontalAxis() * Time.deltaTime * 50);
         camera.Rotate(Vector3.right, -js.GetVerticalAxis() * Time.deltaTime * 50);
+        // Key events last one frame, and a frame may run no physics step, so they are read here.
+        if (Input.GetKeyDown(KeyCode.Space))
+            Attache();
+        if (Input.GetKeyUp(KeyCode.Space))
+            Detach();
 
     }
 
     void FixedUpdate()
     {
 
-        if (Input.GetKeyDown(KeyCode.Space))
-            Attache();
         // Death forces a detach every physics step.
-        if (Input.GetKeyUp(KeyCode.Space) || is_death)
+        if (is_death)
             Detach();
         if (is_attach)
         {

@@ -82,16 +82,19 @@ public class GameTests
         Play.Begin("Game");
         Play.Frames(1);
         Input.Press(KeyCode.Space);
-        Play.Frames(1);
+        Play.Frames(2);
         Transform rope = Player().transform.GetChild(1);
         Assert.Equal(1, rope.localScale.z);
 
         Input.SetAxis("Vertical", -1);
-        Play.Frames(46);
+        Play.Frames(45);
         Input.SetAxis("Vertical", 0);
+        // The stick lags a frame, so this press sees 45 degrees. Pressed and released in frames
+        // that run no physics step: the key events still count.
         Input.Press(KeyCode.Space);
-        Play.Frames(1);
+        Engine.Frame(0);
         float height = Player().transform.position.y;
+        Play.Frames(1);
         Assert.Equal(height * Math.Sqrt(2), rope.localScale.z, 0);
         Play.Frames(100);
         Rigidbody body = Player().GetComponent<Rigidbody>();
@@ -101,6 +104,7 @@ public class GameTests
         Play.Frames(1);
         Assert.InRange(body.velocity.magnitude, 199, 201);
         Input.Release(KeyCode.Space);
+        Engine.Frame(0);
         Play.Frames(1);
         Assert.Equal(1, rope.localScale.z);
     }

@@ -38,7 +38,8 @@ namespace UnityEngine
 
         internal static string LevelName(int index) { return index < 0 ? null : scene_names[index]; }
 
-        public static void Frame()
+        // A frame runs one physics step unless told otherwise; a fast frame may run none.
+        public static void Frame(int steps = 1)
         {
             foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>())
             {
@@ -48,9 +49,12 @@ namespace UnityEngine
                     Call(script, "Start");
                 }
             }
-            Broadcast("FixedUpdate");
-            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
-                body.Step();
+            for (int i = 0; i < steps; i++)
+            {
+                Broadcast("FixedUpdate");
+                foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+                    body.Step();
+            }
             Broadcast("Update");
             EndFrame();
         }
@@ -190,7 +194,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        // One fixed step a frame.
+        // One fixed step a frame, as Frame runs by default.
         public static float deltaTime { get { return 0.02f; } }
     }
 
