@@ -122,8 +122,7 @@ public class Level_Generator : MonoBehaviour {
 
     private Transform CreateRandomKvad(int x, int y)
     {
-        Transform tmp = (Transform)Instantiate(stocks[Random.Range(0, stocks.Length)], new Vector3(x * kvad_size, 0, y * kvad_size), Quaternion.AngleAxis(90 * Random.Range(0, 4), Vector3.up));
-        return tmp;
+        return (Transform)Instantiate(stocks[Random.Range(0, stocks.Length)], new Vector3(x * kvad_size, 0, y * kvad_size), Quaternion.AngleAxis(90 * Random.Range(0, 4), Vector3.up));
     }
 
     // Update is called once per frame
